@@ -18,6 +18,7 @@ namespace FillerEngine
         public List<Box> FallingDownCells { get; set; }
         public enum EWinCheckState {None = 0, Win, Standoff}
 
+        [NonSerialized]
         private Random random = new Random();
         private int max_color_id { get; set; }
 

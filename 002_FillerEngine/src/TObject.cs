@@ -5,6 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using FillerEngine;
 using System.Collections;
+using System.Linq;
 
 namespace FillerEngine
 {
@@ -27,6 +28,12 @@ namespace FillerEngine
         }
         public static int M2A(int x, int y, int cols, int rows = 0) => Matrix2ArrayIndex(x, y, cols, rows);
         public static int M2A(TPointInt point, int cols, int rows = 0) => M2A(point.x, point.y, cols, rows);
+
+        public static IEnumerable<T> TakeRandomRange<T>(IEnumerable<T> items, int count)
+        {
+            var rnd = new Random();
+            return items.OrderBy(s => rnd.Next()).Take(count).ToList();
+        }
     }
 
     public static class Extensions2
