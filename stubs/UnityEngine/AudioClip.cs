@@ -1,0 +1,7 @@
+// Stand-in for Unity's AudioClip: a placeholder with a name.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+}

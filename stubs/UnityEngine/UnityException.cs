@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityException.
+namespace UnityEngine
+{
+    public class UnityException : System.Exception
+    {
+    }
+}
