@@ -351,11 +351,11 @@ public class GameBoard : MonoBehaviour
             filler.ToggleNextPlayer(pick);
             OnPlayerCahnged?.Invoke(currentPlayer);
         }
-        else if (result == EPlayerPickActionResult.SAME_CELL_COLOR)
+        else if (result == EPlayerPickActionResult.IS_YOUR_CURRENT_COLOR)
         {
             OnPlayerMadeMove?.Invoke(currentPlayer, result, pick);
         }
-        else if (result == EPlayerPickActionResult.NO_CHANGES)
+        else if (result == EPlayerPickActionResult.IS_ENEMY_COLOR)
         {
             OnPlayerMadeMove?.Invoke(currentPlayer, result, pick);
         }
@@ -443,12 +443,12 @@ public class GameBoard : MonoBehaviour
     {
         var res = filler.CheckWin();
         Player winPlayer = res.player;
-        if (res.state == Filler.EWinCheckState.WIN)
+        if (res.state == Filler.EWinCheckState.Win)
         {
             Debug.LogWarning($"GameOver >> WIN >> {res.player.id}");
             OnGameOver?.Invoke(EGameOver_state.WIN, winPlayer.id);
         }
-        else if (res.state == Filler.EWinCheckState.NULL)
+        else if (res.state == Filler.EWinCheckState.Standoff)
         {
             Debug.LogWarning($"GameOver >> STANDOFF !! awesome");
             // A standoff reports -1 instead of a player id.

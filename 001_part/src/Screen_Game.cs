@@ -456,7 +456,7 @@ public class Screen_Game : MonoBehaviour {
     }
 
     private void OnPlayerMadeMove( FillerEngine.Player player, FillerEngine.EPlayerPickActionResult result, int picked_color ) {
-        if (result == FillerEngine.EPlayerPickActionResult.Success) {
+        if (result == FillerEngine.EPlayerPickActionResult.OK) {
             audio.PlayClip( board.PlayerIsAI(player) ? audioAIPick : audioPlayerPick);
 
             if(currentMode == EGameMode.Rush) {
@@ -555,7 +555,7 @@ public class Screen_Game : MonoBehaviour {
             if (GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated) {
                 Social.ReportScore(user.Score, "LEADERBOARD_ID_COMMON", success => {
                 });
-                if (currentMode == EGameMode.Normal) {
+                if (currentMode == EGameMode.ClassicGame) {
 
                     if (completeType == EGameOver_state.WIN) {
 

@@ -99,8 +99,7 @@ public class Screen_loading : MonoBehaviour
             }
             else
             {
-                // An already authenticated user is still reported as false here.
-                AfterGooglePlayLoad(false);
+                AfterGooglePlayLoad(true);
             }
         }
         catch (UnityException)

@@ -55,13 +55,11 @@ public class Screen_stat : MonoBehaviour
             SetIndicator(0, store.GameWins, store.PlayedGames, "WINS");
             SetIndicator(1, store.WinnedAI, store.PlayedGames, "Destroy AI");
             SetIndicator(2, store.GameFails, store.PlayedGames, "Fails");
-            // Uses win count against 10000 under the label "Score".
-            SetIndicator(3, store.GameWins, 10000, "Score");
+            SetIndicator(3, store.Score, 10000, "Score");
 
             resultText2.text = "RUSH\n";
             resultText2.text += string.Format("Max distance: {0}", store.RushMaxDistance) + eol;
-            // Prints the total Score, not RushMaxScore.
-            resultText2.text += string.Format("Max score: {0}", store.Score) + eol;
+            resultText2.text += string.Format("Max score: {0}", store.RushMaxScore) + eol;
             // Max over an empty sequence of value types throws, so without Rush games the Rush
             // text stops at this point and the catch swallows the error.
             resultText2.text += string.Format("Max speed: {0} m/s", store.RushMaxSpeed.ToString("0.00")) + eol;
