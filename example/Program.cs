@@ -66,11 +66,12 @@ public static class Program
     static GameObject ShownCanvas => manager.canvases[(int)manager.currentScreen];
 
     /// <summary>
-    /// The active object of that name, in the shown screen first.
+    /// The active object of that name, in the shown screen first, then outside every screen.
     /// </summary>
     public static GameObject Find(string name)
     {
-        GameObject found = new[] { ShownCanvas }.Concat(PlayerLoop.Roots).SelectMany(Tree).FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        IEnumerable<GameObject> shown = new[] { ShownCanvas }.Concat(PlayerLoop.Roots.Where(go => go.GetComponent<Canvas>() == null));
+        GameObject found = shown.SelectMany(Tree).FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         if (found == null) throw new ArgumentException("No active object named " + name);
         return found;
     }
@@ -135,6 +136,7 @@ public static class Program
         if (field != null) return $"{go.name}: \"{field.text}\"";
         if (go.GetComponent<Dropdown>() != null) return $"{go.name}: option {go.GetComponent<Dropdown>().value}";
         if (sprite != null) return $"{go.name}: {sprite.sprite?.name}";
+        if (go.GetComponent<Emojis>() != null) return $"{go.name}: {go.GetComponent<RectTransform>().rect.width:0} wide";
         if (go.name == "scoreProgressFG") return $"{go.name}: {go.GetComponent<RectTransform>().rect.width:0} of 600";
         if (image != null && image.sprite != null) return $"{go.name}: {image.sprite.name}" + (image.fillAmount < 1 ? $" {image.fillAmount:0.00} full" : "");
         return null;

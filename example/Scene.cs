@@ -104,6 +104,8 @@ public static class Scene
         g.player2ScoreText = Label(c, "player2Score");
         g.playerLeftIndicator = Img(c, "turnLeft", "turn").gameObject;
         g.playerRightIndicator = Img(c, "turnRight", "turn").gameObject;
+        g.playerLeftIndicator.SetActive(false);
+        g.playerRightIndicator.SetActive(false);
         g.scoreProgressBG = Sized(Child(c, "scoreProgressBG"), 600, 20);
         g.scoreProgressFG = Sized(Child(g.scoreProgressBG, "scoreProgressFG"), 600, 20);
         g.speedometer = Add<Speedpmeter>(c, "speedometer");
@@ -127,6 +129,7 @@ public static class Scene
         board.icon_AI = Asset<Sprite>("icon_AI");
         board.icon_cellBG = Asset<Sprite>("icon_cellBG");
         board.boxCellPrefab = Cell(prefabs, "cell");
+        board.boxCellPrefab.AddComponent<Button>();
         g.playerPositionIndicator = Add<PlayerPositionIndicator>(board.boardObject, "playerPosition");
 
         g.win_simpleRepeatExit = Window(c, "win_simpleRepeatExit", g.BtnFunc_Repeat, g.BtnFunc_ToMainMenu);
@@ -217,13 +220,12 @@ public static class Scene
     }
 
     /// <summary>
-    /// A board cell (or a settings preview of one): background image, button, label and icon.
+    /// A cell (a board's or a settings preview): background image, label and icon.
     /// </summary>
     static GameObject Cell(GameObject parent, string name)
     {
         GameObject cell = Child(parent, name);
         cell.AddComponent<Image>();
-        cell.AddComponent<Button>();
         MonoBox box = cell.AddComponent<MonoBox>();
         box.label = Add<Text>(cell, "label");
         box.icon = Add<Image>(cell, "icon");
