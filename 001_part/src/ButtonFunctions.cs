@@ -19,6 +19,7 @@ public class ButtonFunctions : MonoBehaviour
     {
         GameMusic sound = manager.GetComponent<GameMusic>();
         sound.ToggleMusic();
+        SaveLoad.SaveUserData();
     }
 
     public void ShareUs()
