@@ -340,7 +340,7 @@ public class Screen_Game : MonoBehaviour {
     public void Game_Over( int player_id, EGameOver_state completeType = EGameOver_state.FAIL ) {
         PAUSE = true;
 
-        if (currentParam == EStartParamMode.PlayerVsAI) {
+        if (currentParam == EStartParamMode.PlayerVsAI || currentParam == EStartParamMode.RandomPos) {
 
             // Against the AI, only player 1 counts as the local player, so a win by player 2 is
             // saved as a fail.

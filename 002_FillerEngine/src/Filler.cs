@@ -95,9 +95,9 @@ namespace FillerEngine
                 var rnd_colors_l = rnd_colors.Where(s => s != players.First().color ).ToArray();
                 var rnd_val2 = rnd_colors_l[random.Next(rnd_colors_l.Count())];
                 players.Last().color = rnd_val2;
-                // The last board cell is given the second player's new color so that cell and the
-                // player stay in step.
-                cells.cells.Last().value = rnd_val2;
+                // The second player's cells are given its new color so they and the player stay in
+                // step.
+                cells.PlayerCells(players.Last().id).ForEach(s => s.value = rnd_val2);
             }
 
                 foreach (var player in players)
