@@ -1,11 +1,10 @@
-// Stand-in for Unity's EventSystem: it only keeps the selected object.
+// Stand-in for Unity's EventSystem: nothing is focused here, so a selection has no effect.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem
     {
         public static EventSystem current { get; } = new EventSystem();
-        public GameObject currentSelectedGameObject { get; private set; }
 
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        public void SetSelectedGameObject(GameObject selected) { }
     }
 }
