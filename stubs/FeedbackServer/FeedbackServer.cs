@@ -19,11 +19,11 @@ public class FeedbackServer
 
     /// <summary>
     /// Listens on http://*:port/ (any Host, so requests sent through it as a proxy arrive too);
-    /// requests from other machines are refused. file defaults to feedback-letters.txt.
+    /// requests from other machines are refused.
     /// </summary>
     public void Start(int port, string file)
     {
-        this.file = string.IsNullOrEmpty(file) ? "feedback-letters.txt" : file;
+        this.file = file;
         listener = new HttpListener();
         listener.Prefixes.Add("http://*:" + port + "/");
         listener.Start();

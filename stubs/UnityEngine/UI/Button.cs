@@ -6,7 +6,5 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         public UnityEvent onClick { get; private set; } = new UnityEvent();
-
-        internal override void OnCopied() => onClick = new UnityEvent();
     }
 }
