@@ -114,6 +114,7 @@ namespace Tests
             using var play = new Play();
             play.StartGame("Rush");
             Assert.Equal((19, 10, 1), (play.Game.sizeCols, play.Game.sizeRows, play.Owned(1)));
+            Assert.True(play.Game.playerPickPanel_Rush.activeSelf && !play.Game.playerPickPanel.activeSelf);
             int first = play.Colour(1) == 0 ? 1 : 0, second = play.Colour(1) == 2 || first == 2 ? 3 : 2;
             play.Key(KeyCode.Alpha1 + first);
             Assert.Equal(first, play.Colour(1));
@@ -126,7 +127,7 @@ namespace Tests
             int MaxX() => play.Cells.Skip(2).Select((b, i) => b >= 8 ? i % 19 : 0).Max();
             float maxSpeed = Math.Max(1.1f, 1.1f * (MaxX() / 3.0f));
             play.Frames(1);
-            Assert.Equal(0.075f * maxSpeed, play.Find("speed").GetComponent<Image>().fillAmount, 0.001f);
+            Assert.Equal(maxSpeed / 10, play.Game.speedometer.value, 0.001f);
             float y = play.Board.boardObject.transform.localPosition.y;
             int drops = 0, fallen = 0;
             for (int i = 0; i < 3000 && !Shown(play.Game.win_Rush1); i++)

@@ -73,14 +73,16 @@ public class FeedbackScript : MonoBehaviour
         {
             Debug.Log(www.error);
 
-            // Re-enabled only on failure, so the player can retry with the text still in place.
+            // The player can retry with the text still in place.
             submit.interactable = true;
         }
         else {
             Hide();
+            submit.interactable = true;
             Debug.Log("Form upload complete!");
             Manager.instance.Toastr.Show("Letter was send!", 1.5f);
         }
+        www.Dispose();
     }
 
     public void Hide()

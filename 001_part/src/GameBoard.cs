@@ -267,12 +267,12 @@ public class GameBoard : MonoBehaviour
         // Old cell objects are destroyed and the size is measured again before the new board is
         // built. AddBox places cells using these measurements.
         Clear();
-        RecalcBoardSettings();
 
         AIs.Clear();
 
         boxColumnCount = param.sizeCols;
         boxRowCount = param.sizeRows;
+        RecalcBoardSettings();
 
         filler = new Filler(boxColumnCount, boxRowCount, Colors.Count);
 

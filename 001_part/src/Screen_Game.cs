@@ -143,10 +143,10 @@ public class Screen_Game : MonoBehaviour {
     }
 
     IEnumerator AI_corutine() {
-        // The AI move is delayed to the end of the frame. The move counter rises only through the
-        // callback once the AI has played.
+        // The AI move is delayed to the end of the frame. The move counter rises in
+        // OnPlayerMadeMove once the AI has played.
         yield return new WaitForEndOfFrame();
-        board.PlayAI(board.currentPlayer.id, () => { moveCountInAllGame++; });
+        board.PlayAI(board.currentPlayer.id);
     }
 
     void PlaysAI() {
@@ -333,7 +333,7 @@ public class Screen_Game : MonoBehaviour {
 
     private void OnPlayerChange( FillerEngine.Player player ) {
         SetQueryIndicator((player.id == 1)? EIndicatorPos.Left : EIndicatorPos.Right);
-        playerPickPanel.SetActive(player.id == MP_myPlayerId);
+        playerPickPanel.SetActive(player.id == MP_myPlayerId && currentMode != EGameMode.Rush);
     }
 
 

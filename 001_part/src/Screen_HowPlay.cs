@@ -39,9 +39,7 @@ public class Screen_HowPlay : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // GetKey fires on every frame the key is held, so GoBack can run on several frames in a
-        // row.
-        if(Active && Input.GetKey(KeyCode.Escape))
+        if(Active && Input.GetKeyDown(KeyCode.Escape))
         {
             manager.navigator.GoBack();
         }

@@ -57,8 +57,7 @@ public class Screen_category : MonoBehaviour
 
       void Update()
       {
-            // GetKey is true on every frame the key is held, so GoBack can be called repeatedly.
-            if (Active && Input.GetKey(KeyCode.Escape)) manager.navigator.GoBack();
+            if (Active && Input.GetKeyDown(KeyCode.Escape)) manager.navigator.GoBack();
       }
 
       public void Loaded()

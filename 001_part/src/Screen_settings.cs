@@ -119,7 +119,7 @@ public class Screen_settings : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Active && Input.GetKey(KeyCode.Escape))
+        if (Active && Input.GetKeyDown(KeyCode.Escape))
         {
             manager.navigator.GoBack();
         }

@@ -49,9 +49,9 @@ public class Speedpmeter : MonoBehaviour
 
     public void SetValueSmooth(float val)
     {
-        // Smoothing starts from the last target and not from the shown position, so a change made
-        // mid-animation jumps.
-        valueReal = value;
+        // Smoothing starts from the shown position, which is the last target unless an animation
+        // is still running.
+        if (!smooth) valueReal = value;
         smooth = true;
         value = val;
     }

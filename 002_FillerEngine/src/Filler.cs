@@ -29,6 +29,7 @@ namespace FillerEngine
             public Filler(int cols = default_cells_cols, int rows = default_cells_rows, int max_color_id = 6)
         {
             this.max_color_id = max_color_id;
+            colors_list = Enumerable.Range(0, max_color_id).ToArray();
             cells.Clear().SetSize(cols, rows).FillRandom(max_color_id);
             FallingDownCells = new List<Box>();
 
@@ -196,8 +197,7 @@ namespace FillerEngine
             FallingDownCells.AddRange(bad.DeepClone());
             good.ForEach(s =>
             {
-                // Gives 0 to colors_list.Count - 1, which covers colors_list only while it holds 0
-                // to 5.
+                // Gives 0 to colors_list.Count - 1, one of the board's colors.
                 s.value = rnd.Next(0, colors_list.Count());
                 s.player = null;
                 s.point = MoverNewPoint(s.point);

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         static HttpClient client = new HttpClient();
         string url;
@@ -23,5 +23,10 @@ namespace UnityEngine.Networking
         public bool isNetworkError => request.IsFaulted || request.IsCanceled;
         public bool isHttpError => !isNetworkError && !request.Result.IsSuccessStatusCode;
         public string error => isNetworkError ? request.Exception?.GetBaseException().Message ?? "canceled" : isHttpError ? "HTTP/1.1 " + (int)request.Result.StatusCode : null;
+
+        public void Dispose()
+        {
+            if (request != null && request.IsCompletedSuccessfully) request.Result.Dispose();
+        }
     }
 }
