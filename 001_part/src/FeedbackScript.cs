@@ -72,16 +72,14 @@ public class FeedbackScript : MonoBehaviour
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
-
-            // The player can retry with the text still in place.
-            submit.interactable = true;
         }
         else {
             Hide();
-            submit.interactable = true;
             Debug.Log("Form upload complete!");
             Manager.instance.Toastr.Show("Letter was send!", 1.5f);
         }
+        // Either way the form can be sent again; after a failure the text is still in place.
+        submit.interactable = true;
         www.Dispose();
     }
 

@@ -26,7 +26,7 @@ namespace UnityEngine.Networking
 
         public void Dispose()
         {
-            if (request != null && request.IsCompletedSuccessfully) request.Result.Dispose();
+            if (request.IsCompletedSuccessfully) request.Result.Dispose();
         }
     }
 }
