@@ -125,7 +125,7 @@ namespace FillerEngine
             // Выбираем все клетки с заданым id игрока
             var playerCells = cells.Where(s => s.player != null && s.player.id == player_id).ToList();
             // Помещаем все соседние с ними клетки
-            var pl_aroundCells = AroundCells(playerCells.Select(s=>s.point).ToArray(), app_fil2 => !enemyColors.Contains(app_fil2.value));
+            var pl_aroundCells = AroundCells(playerCells.Select(s=>s.point).ToArray(), s => !enemyColors.Contains(s.value));
 
             // Получем уникальные значения цвета, окружающих клеток
             // выбираем значение .... исключаем значения цвета проигрышной клетки
@@ -205,15 +205,13 @@ namespace FillerEngine
             var selPointes = positions.Select(s => s.point);
             // Cells are matched by point, not by Box reference, so boxes taken from a cloned
             // matrix can be passed in.
-            var list = cells.Where(s => selPointes.Contains( s.point )).ToList();
-            return list;            
+            return cells.Where(s => selPointes.Contains( s.point )).ToList();
         }
 
         public List<Box> UnSelectPositions(List<Box> positions)
         {
             var selPointes = positions.Select(s => s.point);
-            var list = cells.Where(s => !selPointes.Contains(s.point)).ToList();
-            return list;            
+            return cells.Where(s => !selPointes.Contains(s.point)).ToList();
         }
 
         public List<Box> BinaryChecked()
@@ -237,8 +235,7 @@ namespace FillerEngine
 
         public int PlayerScore(int player_id)
         {
-            var cl = PlayerCells(player_id);
-            return cl.Count();
+            return PlayerCells(player_id).Count;
         }
     }
 }

@@ -66,8 +66,7 @@ namespace FillerEngine
         {            
             var playersColorsArray = players.Select(s => s.color).ToArray();
             var exceptCurrentColor = playersColorsArray.Where(s => s != currentColor).ToArray();
-            var exceptAllPlayersColors = colors_list.Except(exceptCurrentColor.Concat(playersColorsArray)).ToArray();
-            return exceptAllPlayersColors;
+            return colors_list.Except(exceptCurrentColor.Concat(playersColorsArray)).ToArray();
         }
         public void ToggleNextPlayer(int picked_color_id)
         {
@@ -93,12 +92,12 @@ namespace FillerEngine
 
             if (players[0].color == players[1].color)
             {
-                var rnd_colors_l = rnd_colors.Where(s => s != players.First().color ).ToArray();
-                var rnd_val2 = rnd_colors_l[random.Next(rnd_colors_l.Count())];
-                players.Last().color = rnd_val2;
+                var other_colors = rnd_colors.Where(s => s != players.First().color ).ToArray();
+                var new_color = other_colors[random.Next(other_colors.Count())];
+                players.Last().color = new_color;
                 // The second player's cells are given its new color so they and the player stay in
                 // step.
-                cells.PlayerCells(players.Last().id).ForEach(s => s.value = rnd_val2);
+                cells.PlayerCells(players.Last().id).ForEach(s => s.value = new_color);
             }
 
                 foreach (var player in players)
@@ -143,18 +142,18 @@ namespace FillerEngine
             }
                 // Integer division, so on an odd cell count the leader needs more than the
                 // rounded-down half.
-                var check_numf = cells.cells.Count / 2;
+                var half = cells.cells.Count / 2;
                 var check_standoff = playersScore.ElementAt(0).Value == playersScore.ElementAt(1).Value;            
 
                 // Проверка на ничью
                 if ((!not_check_standoff && check_standoff)
-                        || (check_standoff && playersScore.ElementAt(0).Value >= check_numf))
+                        || (check_standoff && playersScore.ElementAt(0).Value >= half))
                 {                    
                     return new CheckWin__state() { state = EWinCheckState.Standoff };
                 }
                 else
                 // Проверка на победу
-                if (playersScore.First().Value > check_numf)
+                if (playersScore.First().Value > half)
                 {
                 return new CheckWin__state() {player = playersScore.First().Key, state = EWinCheckState.Win };
             }
@@ -210,11 +209,10 @@ namespace FillerEngine
         public bool NotInBoard(TPointInt p) => p.x < 0 || p.x > cells.cols - 1 || p.y < 0 || p.y > cells.rows - 1;
         public TPointInt MoverNewPoint(TPointInt p)
         {
-            var mv = p;
             // This wraps only one step past an edge, which is enough for a shift of one.
-            if (mv.x < 0) mv.x = cells.cols - 1; else if (mv.x > cells.cols - 1) mv.x = 0;
-            if (mv.y < 0) mv.y = cells.rows - 1; else if (mv.y > cells.rows - 1) mv.y = 0;
-            return mv;
+            if (p.x < 0) p.x = cells.cols - 1; else if (p.x > cells.cols - 1) p.x = 0;
+            if (p.y < 0) p.y = cells.rows - 1; else if (p.y > cells.rows - 1) p.y = 0;
+            return p;
         }
 
         public override Filler Clone() => this.DeepClone();

@@ -25,18 +25,18 @@ namespace FillerEngine.AI
        /// </summary>
        public AI_play_result Play()
         {
-            var cp = NextMove();
+            var move = NextMove();
 
-            if (cp.message == EAI_play_result_message.OK)
+            if (move.message == EAI_play_result_message.OK)
             {
                 // The board is replaced before the turn passes, so the next player sees the new
                 // cells.
-                this.filler.Assign(cp.NewMatrix);
-                this.filler.ToggleNextPlayer(cp.pickedColor);
+                this.filler.Assign(move.NewMatrix);
+                this.filler.ToggleNextPlayer(move.pickedColor);
             }
 
 
-            return cp;
+            return move;
         }
 
         public AI_play_result NextMove()
@@ -45,7 +45,7 @@ namespace FillerEngine.AI
 
             AI_play_result result = new AI_play_result();
             result.StartTime = DateTime.Now;
-            Watcher w = new Watcher();
+            Watcher watcher = new Watcher();
             result.message = EAI_play_result_message.CANT_MOVE;
 
             var freeColors = filler.GetFreeColors(filler.currentPlayer.color);
@@ -54,49 +54,48 @@ namespace FillerEngine.AI
             // excluded.
             var nfreeColors = filler.Cells.GetFreeAroundPlayerColors(self_id, enemiesColors);
 
-            List<KeyValuePair<int, List<Box>>> ll = new List<KeyValuePair<int, List<Box>>>();
+            List<KeyValuePair<int, List<Box>>> candidates = new List<KeyValuePair<int, List<Box>>>();
             foreach (var item in nfreeColors)
             {
                // Each candidate is tried on a clone so the live board stays unchanged; the list
                // holds the cells owned afterwards.
-               List<Box> xcxs= filler.Clone().Cells.PickColor(self_id, item).PlayerCells(self_id);
-               ll.Add(new KeyValuePair<int, List<Box>>(item,xcxs));
+               List<Box> ownedCells = filler.Clone().Cells.PickColor(self_id, item).PlayerCells(self_id);
+               candidates.Add(new KeyValuePair<int, List<Box>>(item, ownedCells));
             }
 
             // Largest resulting area first; OrderByDescending is stable, so ties keep the
             // candidate order.
-            ll = ll.OrderByDescending(s => s.Value.Count).ToList();
+            candidates = candidates.OrderByDescending(s => s.Value.Count).ToList();
 
-            w.Tick("calc count");
+            watcher.Tick("calc count");
 
             // With no bordering candidate, a random free colour is taken instead.
             if (nfreeColors.Count() > 0)
             {
 
-                var v = ll.FirstOrDefault();
-                pick = v.Key;
+                pick = candidates.FirstOrDefault().Key;
             }
             else
                 pick = freeColors[random.Next(freeColors.Count())];
             result.pickedColor = pick;
 
             Filler clone = this.filler.Clone();
-            EPlayerPickActionResult re;
+            EPlayerPickActionResult pickResult;
             // An empty list means no simulation exists for the pick, so the colour is applied
             // directly; otherwise the simulated cells are reused.
-            if (ll.Count() < 1)
-                re = clone.PlayerPickColor(self_id, pick);
+            if (candidates.Count() < 1)
+                pickResult = clone.PlayerPickColor(self_id, pick);
             else
-                re = clone.PlayerPickBoxes(self_id, pick, ll.Where(s => s.Key == pick).FirstOrDefault().Value);
+                pickResult = clone.PlayerPickBoxes(self_id, pick, candidates.Where(s => s.Key == pick).FirstOrDefault().Value);
 
-            w.Tick("PickColor");
+            watcher.Tick("PickColor");
 
             // The result carries the clone's cells; the live board changes only in Play.
             result.NewMatrix = clone.Cells;
             result.message = EAI_play_result_message.OK;
             result.EndTime = DateTime.Now;
             result.duration = result.EndTime - result.StartTime;
-            result.ElapsedTime = "AI: " + w.Result(false);
+            result.ElapsedTime = "AI: " + watcher.Result(false);
 
             return result;
         }
