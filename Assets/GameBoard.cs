@@ -175,7 +175,7 @@ public class GameBoard : MonoBehaviour
         Box cell = filler.Cells.cells[index];
         // Cells are mapped from their point into the flat matrix by columns, so the matrix index
         // matches the order in which cells were added.
-        GameObject gocell = matrix[FillerEngine.Tools.M2A(cell.point, boxColumnCount, 0)];
+        GameObject gocell = matrix[Tools.M2A(cell.point, boxColumnCount, 0)];
         gocell.GetComponent<MonoBox>().SyncCellIcon(cell);
     }
 
@@ -240,15 +240,15 @@ public class GameBoard : MonoBehaviour
 
         // Two distinct cell indexes are drawn. The first becomes the human player and the second
         // the AI, since AI is set once the list already holds one player.
-        List<int> random_cargo = Tools.TakeRandomRange(Enumerable.Range(0, (cols * rows)), 2).ToList();
+        List<int> random_cells = Tools.TakeRandomRange(Enumerable.Range(0, (cols * rows)), 2).ToList();
         List<BoardStartParam__player> players = new List<BoardStartParam__player>();
 
-        random_cargo.ForEach(p =>
+        random_cells.ForEach(p =>
         {
             players.Add(
                 new BoardStartParam__player
                 {
-                    positions = new TPointInt[] { FillerEngine.Tools.A2M(p, cols) },
+                    positions = new TPointInt[] { Tools.A2M(p, cols) },
                     AI = players.Count > 0
                 });
         });
@@ -388,7 +388,7 @@ public class GameBoard : MonoBehaviour
             return;
         }
 
-        Player AIPlayers = filler.players.First(s => s.id == playerNum);
+        Player movingPlayer = filler.players.First(s => s.id == playerNum);
         BoxMatrix tempPrevState = filler.Cells.Clone();
         AI_play_result AI_play_result = AIPlayer.Play();
 
@@ -407,19 +407,17 @@ public class GameBoard : MonoBehaviour
 
             // Unlike PlayerPickColor, this does not call ToggleNextPlayer. OnPlayerCahnged is
             // still raised with currentPlayer as it stands after AI.Play().
-            OnPlayerMadeMove?.Invoke(AIPlayers, EPlayerPickActionResult.OK, AI_play_result.pickedColor);
+            OnPlayerMadeMove?.Invoke(movingPlayer, EPlayerPickActionResult.OK, AI_play_result.pickedColor);
 
             OnPlayerCahnged?.Invoke(currentPlayer);
         }
         DateTime DT_all_end = DateTime.Now;
 
-        // These values are TotalSeconds even though the names end in _ms, and the log prints them
-        // as seconds.
-        double AImove_Elapsed_ms = (DT_all_end - DT_all_start).TotalSeconds;
-        double move_Elapsed_ms = (DT_AImove_ends - DT_all_start).TotalSeconds;
-        double upd_Elapsed_ms = (DT_CellsUpd_ends - DT_AImove_ends).TotalSeconds;
+        double AImove_Elapsed_s = (DT_all_end - DT_all_start).TotalSeconds;
+        double move_Elapsed_s = (DT_AImove_ends - DT_all_start).TotalSeconds;
+        double upd_Elapsed_s = (DT_CellsUpd_ends - DT_AImove_ends).TotalSeconds;
         Debug.LogWarning(AI_play_result.ElapsedTime);
-        Debug.LogWarning($"Total: {AImove_Elapsed_ms}s, AImove: {move_Elapsed_ms}s, UpdatedTime: {upd_Elapsed_ms}");
+        Debug.LogWarning($"Total: {AImove_Elapsed_s}s, AImove: {move_Elapsed_s}s, UpdatedTime: {upd_Elapsed_s}");
 
 
         // The callback runs whether or not the AI found a move.
@@ -504,9 +502,6 @@ public class GameBoard : MonoBehaviour
     {
         if (rush)
         {
-            Vector3 savePos = boardObject.transform.position;
-            Vector3 saveRot = boardObject.transform.eulerAngles;
-
             boardObject.transform.localPosition = new Vector3(0, 126, -301);
             boardObject.transform.eulerAngles = new Vector3(30.824f, 0, 90);
             boardObject.transform.localScale = Vector3.one * 0.567f;
@@ -534,14 +529,14 @@ public class GameBoard : MonoBehaviour
 
     public int FallingCellScore(int player_id = 1)
     {
-        return filler.FallingDownCells.Where(s => s.player.IsNotNull() && (s.player).id == player_id).Count();
+        return filler.FallingDownCells.Where(s => s.player.IsNotNull() && s.player.id == player_id).Count();
     }
 
     public void UpdateShadowStrike()
     {
         filler.Cells.cells.ForEach(box =>
         {
-            int boxIndex = FillerEngine.Tools.M2A(box.point, boxColumnCount, 0);
+            int boxIndex = Tools.M2A(box.point, boxColumnCount, 0);
             bool no_change_animation = box.player.IsNotNull();
 
             float lscale = matrix[boxIndex].transform.localScale.x;
@@ -582,7 +577,7 @@ public class GameBoard : MonoBehaviour
     {
         filler.Cells.cells.ForEach(box =>
         {
-            int boxIndex = FillerEngine.Tools.M2A(box.point, boxColumnCount, 0);
+            int boxIndex = Tools.M2A(box.point, boxColumnCount, 0);
             bool no_change_animation = box.player.IsNotNull();
             if (!no_change_animation)
             {
@@ -595,7 +590,7 @@ public class GameBoard : MonoBehaviour
     public Vector3 GetPlayerFirstCellVector(int player_id)
     {
         TPointInt PL = filler.Cells.PlayerCells(player_id).FirstOrDefault().point;
-        int boxIndex = FillerEngine.Tools.M2A(PL, boxColumnCount, 0);
+        int boxIndex = Tools.M2A(PL, boxColumnCount, 0);
 
         if (matrix == null && boxIndex > matrix.Count)
         {
@@ -657,9 +652,9 @@ public class GameBoard : MonoBehaviour
         for (int i = 0; i < boardpos.Length - 2; i++)
         {
             byte posval = boardpos[2 + i];
-            byte c_master_value = posval;
+            byte cell_color = posval;
 
-            if (c_master_value >= 8)
+            if (cell_color >= 8)
             {
                 // The byte is split back as player index (posval / 8) - 1 and colour posval % 8.
                 // Example: 19 gives player index 1, which is player id 2, and colour 3.
@@ -670,17 +665,17 @@ public class GameBoard : MonoBehaviour
                     return;
                 }
 
-                TPointInt points = FillerEngine.Tools.A2M(i, colswidth);
-                rebuild_players[target_player].positions = rebuild_players[target_player].positions.Push<TPointInt>(points).ToArray(); ;
+                TPointInt point = Tools.A2M(i, colswidth);
+                rebuild_players[target_player].positions = rebuild_players[target_player].positions.Push(point).ToArray();
 
-                c_master_value = (byte)(posval - (((target_player + 1) * 8)));
+                cell_color = (byte)(posval - (((target_player + 1) * 8)));
             }
-            if (c_master_value >= Colors.Count)
+            if (cell_color >= Colors.Count)
             {
                 Debug.LogError("Board data has an unknown color");
                 return;
             }
-            cell_board.Add(c_master_value);
+            cell_board.Add(cell_color);
         }
 
         // Every player needs at least one owned cell, because SetBoardStart takes each player's

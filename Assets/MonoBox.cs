@@ -62,8 +62,8 @@ public class MonoBox : MonoBehaviour
                         if (hasPlayer)
                         {
                               // Player id 1 gets spritePlayer; any other id gets spriteAI.
-                              bool isPlayer = box.player.id != 1;
-                              this.icon.sprite = isPlayer ? spriteAI : spritePlayer;
+                              bool otherPlayer = box.player.id != 1;
+                              this.icon.sprite = otherPlayer ? spriteAI : spritePlayer;
                               if (icon_style == EBoxIcon.IconColored) this.icon.color = Colors[box.value];
                         }
                         break;
@@ -72,8 +72,8 @@ public class MonoBox : MonoBehaviour
                   case EBoxIcon.Logo:
                         if (hasPlayer)
                         {
-                              bool isPlayer = box.player.id != 1;
-                              this.bg.sprite = isPlayer ? spriteAI : spritePlayer;
+                              bool otherPlayer = box.player.id != 1;
+                              this.bg.sprite = otherPlayer ? spriteAI : spritePlayer;
                         }
                         else this.bg.sprite = background;
                         break;

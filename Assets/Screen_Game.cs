@@ -179,9 +179,9 @@ public class Screen_Game : MonoBehaviour {
     void Update() {
 
         if (!PAUSE) {
-            TimeSpan t22 = TimeSpan.FromSeconds(Time.deltaTime);
-            roundDuration += t22;
-            playerMoveDuration += t22;
+            TimeSpan frameTime = TimeSpan.FromSeconds(Time.deltaTime);
+            roundDuration += frameTime;
+            playerMoveDuration += frameTime;
 
             // The bar is redrawn before the timeout check, so on the frame a timeout fires it
             // reflects the full elapsed time.
@@ -199,13 +199,12 @@ public class Screen_Game : MonoBehaviour {
         if (!PAUSE && currentMode == EGameMode.Rush) {
             // Only the first six keys are read, 1-6 on either the top row or the keypad. Each one
             // becomes colour index 0-5.
-            for (int mode = 0; mode < 6; mode++) {
+            for (int color_num = 0; color_num < 6; color_num++) {
 
-                bool numericActive = Input.GetKeyDown(NumericKey[mode]);
-                bool numpadActive = Input.GetKeyDown(NumpadKey[mode]);
+                bool numericActive = Input.GetKeyDown(NumericKey[color_num]);
+                bool numpadActive = Input.GetKeyDown(NumpadKey[color_num]);
 
                 if (numericActive || numpadActive) {
-                    int color_num = mode;
                     PlayerPickColor(color_num);
                 }
             }
@@ -271,15 +270,15 @@ public class Screen_Game : MonoBehaviour {
 
         // The start-position message is built from the current board and its size in bytes is
         // measured, but neither is sent from here.
-        Assets.GoogleMultiplayer.MessageGameBoardStartPos pack = 
-            new Assets.GoogleMultiplayer.MessageGameBoardStartPos() {
+        MessageGameBoardStartPos pack = 
+            new MessageGameBoardStartPos() {
                 boardpos_raw = MP_GetStartPos(),
                 cols = (byte)this.sizeCols,
                 rows = (byte)this.sizeRows,
                 players_count = 2
             };
 
-        int ll = Assets.GoogleMultiplayer.SocketMessages.ObjectToByteArray(pack).Length;
+        int packSize = SocketMessages.ObjectToByteArray(pack).Length;
 
         // Unpausing is the last step, so timers, input and the AI begin only after the board and
         // UI are reset.
@@ -501,8 +500,8 @@ public class Screen_Game : MonoBehaviour {
         Game_Over(playerId, state);
     }
 
-    public void SetPlayersIds(List<string> playersIs) {
-        board.playersId = playersIs;
+    public void SetPlayersIds(List<string> playersIds) {
+        board.playersId = playersIds;
     }
 
 
@@ -643,7 +642,7 @@ public class Screen_Game : MonoBehaviour {
     /// The client takes its mode and board from the host's message instead of generating its own,
     /// so both sides start from the same position.
     /// </summary>
-    public void Game_Start_Muliplayer_Client(Assets.GoogleMultiplayer.MessageGameBoardStartPos message, int myPlayerId) {
+    public void Game_Start_Muliplayer_Client(MessageGameBoardStartPos message, int myPlayerId) {
         currentParam = EStartParamMode.PlayerVsPlayer;
         // The mode arrives as a raw value and is cast directly to EGameMode.
         currentMode = (EGameMode)message.mode;
@@ -658,8 +657,7 @@ public class Screen_Game : MonoBehaviour {
     }
 
     public byte[] MP_GetStartPos() {
-        byte[] result = board.GetBoardStartParam();
-        return result;
+        return board.GetBoardStartParam();
     }
 
     public void MP_AssignBoardPosFromBytes(byte[] boardpos_rawarray, int players_count) {
@@ -680,8 +678,6 @@ public class Screen_Game : MonoBehaviour {
     /// called before it to change them.
     /// </summary>
     private void FillBoard(EStartParamMode param) {
-        int cols = board.boxColumnCount;
-        int rows = board.boxRowCount;
         board.SetBoardStart(param, board.boxColumnCount, board.boxRowCount, null);
     }
 
@@ -795,18 +791,18 @@ public class Screen_Game : MonoBehaviour {
         
         
         // Player numbers are added to the names only when player 2 is not the AI.
-        bool show1player = !board.PlayerIsAI(2);
+        bool showNumbers = !board.PlayerIsAI(2);
         int t_i = 0;
         foreach (var pl in playerScore) {
             string who = (board.PlayerIsAI(pl.Key)) ? "A.I." : "Player";
-            string whohow = (show1player) ? $" {pl.Key}" : string.Empty;
+            string number = showNumbers ? $" {pl.Key}" : string.Empty;
             if (IsMultiplayer && !board.PlayerIsAI(pl.Key)) {
                 // Human names come from the racer list, indexed by player id minus 1, so ids are
                 // expected to start at 1 in racer order.
                 who = RaceManager.Instance.GetRacers().ToArray()[pl.Key - 1].DisplayName;
             }
 
-            ts[t_i].text = $"{who}{whohow}: {pl.Value}";
+            ts[t_i].text = $"{who}{number}: {pl.Value}";
             t_i++;
         }
     }

@@ -63,11 +63,11 @@ public class Screen_category : MonoBehaviour
       public void Loaded()
       {
             int size = manager.globalStore.userData.sel_size;
-            int mode = manager.globalStore.userData.sel_level;
+            int level = manager.globalStore.userData.sel_level;
             // Saved indices select toggles by name; an index outside 0..2 or a missing child name
             // throws here.
             ListSizes.Childs().FirstOrDefault(s => s.name == size_labels[size]).GetComponent<Toggle>().isOn = true;
-            ListLevel.Childs().FirstOrDefault(s => s.name == level_labels[mode]).GetComponent<Toggle>().isOn = true;
+            ListLevel.Childs().FirstOrDefault(s => s.name == level_labels[level]).GetComponent<Toggle>().isOn = true;
       }
 
       void btn_category_click(int id)

@@ -70,23 +70,23 @@ public class Screen_stat : MonoBehaviour
 
     void SetIndicator(int id, int x, int max, string text)
     {
-        indicator[id].SetInfo(percent(x, max), text, pp(x, max));
+        indicator[id].SetInfo(percent(x, max), text, fraction(x, max));
     }
 
     string percent(int x, int max)
     {
         // A zero maximum gives 0% instead of a division by zero; for example 3 of 4 gives "75%".
         if (max == 0) return "0%";
-        float val = (((float)x) / ((float)max)) * 100f;
+        float val = (float)x / max * 100f;
         return string.Format("{0}%", val.ToString("0"));
     }
 
     /// <summary>
     /// Gives the fill fraction from 0 to 1 for the indicator, so 3 of 4 gives 0.75.
     /// </summary>
-    float pp(int x, int max)
+    float fraction(int x, int max)
     {
         if (max == 0) return 0f;
-        return ((float)x) / ((float)max);
+        return (float)x / max;
     }
 }

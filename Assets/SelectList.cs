@@ -27,15 +27,15 @@ public class SelectList : MonoBehaviour
         }
     }
 
-    void OnClick(int id, bool check, Toggle gameObject)
+    void OnClick(int id, bool check, Toggle toggle)
     {
         // The value is updated on uncheck too, so it holds the last toggle that changed, not the
         // one that is on.
         this.value = id;
-        if (onChange != null) onChange(id, check, gameObject);
+        if (onChange != null) onChange(id, check, toggle);
         if (check)
         {
-            if (onCkeckTrue != null) onCkeckTrue(id, gameObject);
+            if (onCkeckTrue != null) onCkeckTrue(id, toggle);
         }
     }
 

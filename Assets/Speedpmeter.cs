@@ -65,8 +65,7 @@ public class Speedpmeter : MonoBehaviour
 
     void SetMeter(float val)
     {
-        var max = arrowMax;
-        this.Arrow.transform.eulerAngles = new Vector3(0, 0, (val * -max - arrowZero)+50);
+        this.Arrow.transform.eulerAngles = new Vector3(0, 0, (val * -arrowMax - arrowZero)+50);
         // A value of 1 fills three quarters of the radial.
         Radial.fillAmount = radialMaxFill * val;
 
