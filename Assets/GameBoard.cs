@@ -704,8 +704,8 @@ public class GameBoard : MonoBehaviour
 
 public class BoardStartParam
 {
-    public int sizeCols { get; set; } = 38;
-    public int sizeRows { get; set; } = 20;
+    public int sizeCols { get; set; } = Filler.default_cells_cols;
+    public int sizeRows { get; set; } = Filler.default_cells_rows;
     public BoardStartParam__player[] players { get; set; }
 }
 public class BoardStartParam__player

@@ -545,36 +545,31 @@ public class Screen_Game : MonoBehaviour {
         if (Debug.isDebugBuild)
             return;
 
-        try {
+        UserDataStore user = manager.globalStore.userData;
 
-            UserDataStore user = manager.globalStore.userData;
+        // All scores are sent only when the Play Games user is signed in. The Common
+        // leaderboard is sent for every mode, while the others depend on mode and result.
+        if (GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated) {
+            Social.ReportScore(user.Score, "LEADERBOARD_ID_COMMON", success => {
+            });
+            if (currentMode == EGameMode.ClassicGame) {
 
-            // All scores are sent only when the Play Games user is signed in. The Common
-            // leaderboard is sent for every mode, while the others depend on mode and result.
-            if (GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated) {
-                Social.ReportScore(user.Score, "LEADERBOARD_ID_COMMON", success => {
-                });
-                if (currentMode == EGameMode.ClassicGame) {
+                if (completeType == EGameOver_state.WIN) {
 
-                    if (completeType == EGameOver_state.WIN) {
-
-                        if (currentParam == EStartParamMode.PlayerVsAI) {
-                            Social.ReportScore(user.WinnedAI, "LEADERBOARD_ID_WIN_AI", success => {
-                            });
-                        }
+                    if (currentParam == EStartParamMode.PlayerVsAI) {
+                        Social.ReportScore(user.WinnedAI, "LEADERBOARD_ID_WIN_AI", success => {
+                        });
                     }
                 }
-                else if (currentMode == EGameMode.Rush) {
-                    Social.ReportScore(rush_distance, "LEADERBOARD_ID_RUSH_MAX_DISTANCE", success => {
-                    });
-                    // The round time is reported in whole milliseconds.
-                    Social.ReportScore((long)this.roundDuration.TotalMilliseconds, "LEADERBOARD_ID_RUSH_FASTEST_TIME", success => { });
-                    // Speed is reported in hundredths. For example, 2.25 is reported as 225.
-                    Social.ReportScore((long)(this.rush_max_speed * 100), "LEADERBOARD_ID_RUSH_MAX_SPEED", success => { });
-                }
             }
-        } finally {
-
+            else if (currentMode == EGameMode.Rush) {
+                Social.ReportScore(rush_distance, "LEADERBOARD_ID_RUSH_MAX_DISTANCE", success => {
+                });
+                // The round time is reported in whole milliseconds.
+                Social.ReportScore((long)this.roundDuration.TotalMilliseconds, "LEADERBOARD_ID_RUSH_FASTEST_TIME", success => { });
+                // Speed is reported in hundredths. For example, 2.25 is reported as 225.
+                Social.ReportScore((long)(this.rush_max_speed * 100), "LEADERBOARD_ID_RUSH_MAX_SPEED", success => { });
+            }
         }
     }
 

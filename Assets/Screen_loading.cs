@@ -75,19 +75,16 @@ public class Screen_loading : MonoBehaviour
     {
         // LED 2 shows the sign-in result; ads start whatever the outcome.
         manager.Loader_led(2, signed);
-        try {
-            try
-            {
-                manager.Admob.Start_calledFromLoader();
-            }
-            catch (Exception)
-            {
-                // A failed first start is retried once; if the retry throws, the exception
-                // propagates.
-                manager.Admob.Start_calledFromLoader();
-            }
+        try
+        {
+            manager.Admob.Start_calledFromLoader();
         }
-        finally{}
+        catch (Exception)
+        {
+            // A failed first start is retried once; if the retry throws, the exception
+            // propagates.
+            manager.Admob.Start_calledFromLoader();
+        }
     }
 
     void SignIn()
